@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class Grass : MonoBehaviour
+{
+    void Start()
+    {
+        rigidbody.centerOfMass = transform.up;
+    }
+
+    void FixedUpdate()
+	{
+        // Pushes along the horizontal part of gravity, which Wind rewrites every frame, scaled by
+        // mass and a random 5 to 10 so each blade sways unevenly.
+        rigidbody.AddForce(new Vector3(Physics.gravity.x, 0.0f, Physics.gravity.z) * (rigidbody.mass * Random.Range(5.0f, 10.0f)));
+	}
+    
+    void OnTriggerStay(Collider collider)
+    {
+        if (Vector3.Distance(collider.transform.position, transform.forward) < Vector3.Distance(collider.transform.position, -transform.forward))
+        {
+            rigidbody.AddRelativeTorque(transform.right * 20.0f, ForceMode.Impulse);
+        }
+        else if (Vector3.Distance(collider.transform.position, -transform.forward) < Vector3.Distance(collider.transform.position, transform.forward))
+        {
+            rigidbody.AddRelativeTorque(-transform.right * 20.0f, ForceMode.Impulse);
+        }
+    }
+}
