@@ -56,8 +56,7 @@ public class CollisionEvent : MonoBehaviour
 					{
 						if (thisPartName == "leftLeg") player.leftLegOnGround = true;
 						if (thisPartName == "rightLeg") player.rightLegOnGround = true;
-						// The ball part reports through the right leg flag.
-						if (thisPartName == "ball") player.rightLegOnGround = true;
+						if (thisPartName == "ball") player.ballOnGround = true;
 					}
 				}
 			}
@@ -76,7 +75,7 @@ public class CollisionEvent : MonoBehaviour
 					{
 						if (thisPartName == "leftLeg") player.leftLegOnGround = true;
 						if (thisPartName == "rightLeg") player.rightLegOnGround = true;
-						if (thisPartName == "ball") player.rightLegOnGround = true;
+						if (thisPartName == "ball") player.ballOnGround = true;
 					}
 				}
 			}
@@ -97,7 +96,7 @@ public class CollisionEvent : MonoBehaviour
 					{
 						if (thisPartName == "leftLeg") player.leftLegOnGround = false;
 						if (thisPartName == "rightLeg") player.rightLegOnGround = false;
-						if (thisPartName == "ball") player.rightLegOnGround = false;
+						if (thisPartName == "ball") player.ballOnGround = false;
 					}
 				}
 			}

@@ -112,7 +112,7 @@ public class SceneCamera : MonoBehaviour
 	private void GetPlayerDistance()
 	{
 		// Each distance is compared with the one before it, not with a running maximum.
-		float distance = Mathf.Infinity;
+		float distance = 0;
 		
 		if(players.Length > 1){
 			for(int p = 0; p < players.Length; p++){

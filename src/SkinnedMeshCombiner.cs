@@ -88,17 +88,17 @@ public class SkinnedMeshCombiner : MonoBehaviour {
         int currVerticesLength = 0, currVerticesOffset = 0;
         for (int j = 0; j < scaledUV.Length; j++)
         {
-            // Each UV is remapped into its source texture's rectangle; a UV of 0.5 in a rectangle
-            // from 0.5 to 1 becomes 0.75.
-            scaledUV[j].x = Mathf.Lerp(rectangles[currVerticesOffset].xMin, rectangles[currVerticesOffset].xMax, originalUVs[j].x);
-            scaledUV[j].y = Mathf.Lerp(rectangles[currVerticesOffset].yMin, rectangles[currVerticesOffset].yMax, originalUVs[j].y);
-            // Once j passes the end of the current mesh's vertex range, later vertices use the
-            // next rectangle.
+            // Once j reaches the end of the current mesh's vertex range, this and later vertices
+            // use the next rectangle.
             if (j >= vertices_length_per_object[currVerticesOffset] + currVerticesLength)
             {
                 currVerticesLength += vertices_length_per_object[currVerticesOffset];
                 currVerticesOffset++;
             }
+            // Each UV is remapped into its source texture's rectangle; a UV of 0.5 in a rectangle
+            // from 0.5 to 1 becomes 0.75.
+            scaledUV[j].x = Mathf.Lerp(rectangles[currVerticesOffset].xMin, rectangles[currVerticesOffset].xMax, originalUVs[j].x);
+            scaledUV[j].y = Mathf.Lerp(rectangles[currVerticesOffset].yMin, rectangles[currVerticesOffset].yMax, originalUVs[j].y);
         }
 
 		//Create new material for the texturemap

@@ -148,7 +148,7 @@ public class StatusBar : MonoBehaviour
 		}
 
 		staminaBar.transform.localScale = size;
-		// The stamina bar's blue channel follows health, not stamina.
-		staminaBar.renderer.material.color = new Color (0, 0, stats.health / 100, alpha);
+		// The stamina bar's blue channel follows stamina.
+		staminaBar.renderer.material.color = new Color (0, 0, stats.stamina / 100, alpha);
 	}
 }
