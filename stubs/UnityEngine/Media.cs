@@ -29,9 +29,14 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!ownMaterial) sharedMaterial = sharedMaterial == null ? new Material((Shader)null) : new Material(sharedMaterial);
-				ownMaterial = true;
-				return sharedMaterial;
+				if (!ownMaterial)
+				{
+					Material[] own = sharedMaterials.Length > 0 ? (Material[])sharedMaterials.Clone() : new Material[1];
+					own[0] = own[0] == null ? new Material((Shader)null) : new Material(own[0]);
+					sharedMaterials = own;
+					ownMaterial = true;
+				}
+				return sharedMaterials[0];
 			}
 		}
 
