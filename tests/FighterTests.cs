@@ -171,10 +171,12 @@ public class FighterTests
 	}
 
 	[Fact]
-	public void AJumpLaunchesOnceFromTheGround()
+	public void AJumpLaunchesOnceFromTheGroundAndReachesForAGrabTargetAboveTheHips()
 	{
-		Player fighter = Standing(1);
+		Player fighter = Standing(2);
 		Jump jump = fighter.GetComponent<Jump>();
+		Transform hand = fighter.part["leftHand"], target = Fighter(1).part["head"];
+		Send(fighter.part["targetFinder"], "OnTriggerEnter", target.collider);
 		Seconds(0.3f);
 		Assert.Equal(jump.jumpStrength, jump.currentJumpStrength);
 		Host.Hold("joystick 1 button 0");
@@ -183,6 +185,9 @@ public class FighterTests
 		Seconds(0.3f);
 		Assert.Equal(Player.State.Jumping, fighter.state);
 		Assert.Equal(jump.jumpStrength, jump.currentJumpStrength);
+		Vector3 reach = hand.rigidbody.velocity;
+		Host.Frame();
+		Assert.InRange(Vector3.Angle(hand.rigidbody.velocity - reach, target.position - hand.position), 0, 1);
 	}
 
 	[Fact]
@@ -339,13 +344,17 @@ public class FighterTests
 	{
 		Player fighter = Standing(2);
 		HealthAndStamina stats = fighter.GetComponent<HealthAndStamina>();
+		stats.stunSound = new[] { Host.Clip("stun", 1) };
+		stats.deathSound = new[] { Host.Clip("death", 1) };
 		Hit(fighter.part["chest"], 200);
 		Host.Frame();
 		Assert.Equal(Player.State.Stunned, fighter.state);
+		Assert.True(Named("stun").audio.isPlaying);
 		stats.canDie = true;
 		Hit(fighter.part["chest"], 200);
 		Hit(fighter.part["chest"], 200);
 		Assert.Equal(Player.State.Dead, fighter.state);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Untagged").Where(o => o.name == "death"));
 		Assert.Equal(new[] { 1, 2 }, Manager.score);
 	}
 

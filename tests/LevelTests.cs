@@ -24,20 +24,24 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void RespawnReplacesPlayerOneWithANewCopyAtItsSpawnPointAtMostOnceASecond()
+	public void RespawnReplacesPlayersOneAndTwoWithNewCopiesAtTheirSpawnPointsAtMostOnceASecond()
 	{
-		Arena(2);
-		Player one = Fighter(1);
+		Arena(3);
+		Player one = Fighter(1), two = Fighter(2);
 		Respawn zone = Game.Make("Respawn", Vector3.zero).AddComponent<Respawn>();
 		zone.p1 = Game.FighterPrefab(1);
+		zone.p2 = Game.FighterPrefab(2);
 		zone.spawnPointA = Game.Make("Spawn A", new Vector3(5, 0, 5)).transform;
+		zone.spawnPointB = Game.Make("Spawn B", new Vector3(-5, 0, 5)).transform;
 		Send(zone, "OnTriggerEnter", one.part["chest"].collider);
 		Send(zone, "OnTriggerEnter", one.part["head"].collider);
+		Send(zone, "OnTriggerEnter", two.part["chest"].collider);
 		Host.Frame();
-		Player[] copies = GameObject.FindGameObjectsWithTag("Player").Select(o => o.GetComponent<Player>()).Where(p => p.name == "Player 1").ToArray();
-		Assert.True(one == null);
-		Assert.Single(copies);
+		Player[] copies = GameObject.FindGameObjectsWithTag("Player").Select(o => o.GetComponent<Player>()).Where(p => p.player > 0).OrderBy(p => p.player).ToArray();
+		Assert.True(one == null && two == null);
+		Assert.Equal(new[] { "Player 1", "Player 2" }, copies.Select(p => p.name));
 		Assert.Equal(new Vector3(5, 0, 5), copies[0].transform.position);
+		Assert.Equal(new Vector3(-5, 0, 5), copies[1].transform.position);
 		Seconds(1.1f);
 		Send(zone, "OnTriggerEnter", copies[0].part["chest"].collider);
 		Host.Frame();
