@@ -16,20 +16,20 @@ public static class Game
 		Host.AddScene("Arena", Arena);
 	}
 
-	public static GameObject Make(string name, Vector3 position, Transform parent = null)
+	// Places the object at the position, taken from the parent's pose where there is one.
+	static GameObject Place(GameObject placed, Vector3 position, Transform parent)
 	{
-		GameObject made = new GameObject(name);
-		made.transform.parent = parent;
-		made.transform.position = parent == null ? position : parent.position + parent.TransformDirection(position);
-		return made;
+		placed.transform.parent = parent;
+		placed.transform.position = parent == null ? position : parent.position + parent.TransformDirection(position);
+		return placed;
 	}
+
+	public static GameObject Make(string name, Vector3 position, Transform parent = null) { return Place(new GameObject(name), position, parent); }
 
 	static GameObject Box(string name, Vector3 position, Vector3 size, Transform parent = null)
 	{
-		GameObject box = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		GameObject box = Place(GameObject.CreatePrimitive(PrimitiveType.Cube), position, parent);
 		box.name = name;
-		box.transform.parent = parent;
-		box.transform.position = parent == null ? position : parent.position + parent.TransformDirection(position);
 		box.transform.localScale = size;
 		return box;
 	}

@@ -121,10 +121,7 @@ namespace UnityEngine
 				float enter = 0, exit = distance;
 				for (int axis = 0; axis < 3; axis++)
 				{
-					float origin = axis == 0 ? ray.origin.x : axis == 1 ? ray.origin.y : ray.origin.z;
-					float direction = axis == 0 ? ray.direction.x : axis == 1 ? ray.direction.y : ray.direction.z;
-					float center = axis == 0 ? box.center.x : axis == 1 ? box.center.y : box.center.z;
-					float half = (axis == 0 ? box.size.x : axis == 1 ? box.size.y : box.size.z) / 2;
+					float origin = ray.origin[axis], direction = ray.direction[axis], center = box.center[axis], half = box.size[axis] / 2;
 					float t1 = (center - half - origin) / direction, t2 = (center + half - origin) / direction;
 					if (direction == 0 && Math.Abs(origin - center) > half) exit = -1;
 					if (direction == 0) continue;
