@@ -16,13 +16,13 @@ public class Grass : MonoBehaviour
     
     void OnTriggerStay(Collider collider)
     {
-        if (Vector3.Distance(collider.transform.position, transform.forward) < Vector3.Distance(collider.transform.position, -transform.forward))
+        if (Vector3.Distance(collider.transform.position, transform.position + transform.forward) < Vector3.Distance(collider.transform.position, transform.position - transform.forward))
         {
-            rigidbody.AddRelativeTorque(transform.right * 20.0f, ForceMode.Impulse);
+            rigidbody.AddRelativeTorque(Vector3.right * 20.0f, ForceMode.Impulse);
         }
-        else if (Vector3.Distance(collider.transform.position, -transform.forward) < Vector3.Distance(collider.transform.position, transform.forward))
+        else if (Vector3.Distance(collider.transform.position, transform.position - transform.forward) < Vector3.Distance(collider.transform.position, transform.position + transform.forward))
         {
-            rigidbody.AddRelativeTorque(-transform.right * 20.0f, ForceMode.Impulse);
+            rigidbody.AddRelativeTorque(-Vector3.right * 20.0f, ForceMode.Impulse);
         }
     }
 }

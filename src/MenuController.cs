@@ -171,7 +171,7 @@ public class MenuController : MonoBehaviour
 					menuShown = HideMenuRenderer(true);
 
                     // Fade black
-                    CameraFade.StartAlphaFade(Color.black, false, 1, 0, () => { Application.LoadLevel("Main Menu"); });
+                    CameraFade.StartAlphaFade(Color.black, false, 1, 0, () => { Application.LoadLevel("Menu"); });
 
 					break;
 

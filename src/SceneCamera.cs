@@ -111,7 +111,6 @@ public class SceneCamera : MonoBehaviour
 	
 	private void GetPlayerDistance()
 	{
-		// Each distance is compared with the one before it, not with a running maximum.
 		float distance = 0;
 		
 		if(players.Length > 1){
@@ -122,8 +121,8 @@ public class SceneCamera : MonoBehaviour
 						// Zoom is a sixth of the distance, at least 0.5; 6 units gives a zoom of
 						// 1.
 						zoom = d / 6; if(zoom < 0.5f){ zoom = 0.5f; }
+						distance = d;
 					}
-					distance = d;
 				}
 			}
 		}else{

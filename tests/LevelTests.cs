@@ -217,8 +217,18 @@ public class LevelTests
 		Assert.Equal(new Vector3(2, -10, 0), Physics.gravity);
 		Assert.Equal(Vector3.up, blade.rigidbody.centerOfMass);
 		Assert.InRange(blade.rigidbody.velocity.x, 0.2f, 0.4f);
-		Send(blade.transform, "OnTriggerStay", Body("Foot", new Vector3(0, 0, 5)).collider);
-		Assert.Equal(20, blade.rigidbody.angularVelocity.x);
+		foreach (float turn in new[] { 0f, 90f })
+		{
+			Transform turned = Body("Grass", new Vector3(4, 0, 6)).transform;
+			turned.rotation = Quaternion.Euler(0, turn, 0);
+			turned.gameObject.AddComponent<Grass>();
+			foreach (float side in new[] { 1f, -1f })
+			{
+				turned.rigidbody.angularVelocity = Vector3.zero;
+				Send(turned, "OnTriggerStay", Body("Foot", turned.position + turned.forward * 2 * side).collider);
+				Assert.Equal(turned.right * 20 * side, turned.rigidbody.angularVelocity);
+			}
+		}
 	}
 
 	[Fact]

@@ -227,8 +227,8 @@ public class MenuTests
 		Assert.Equal(menu.defaultColor, menu.buttons[1].renderer.material.color);
 		Press("mouse 0");
 		Assert.False(menu.renderer.enabled);
-		Assert.Contains("'Main Menu'", Output(() => Seconds(1.2f)));
-		Assert.Equal("Arena", Application.loadedLevelName);
+		Seconds(1.2f);
+		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
 	[Theory]
@@ -374,12 +374,12 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void CameraZoomFollowsTheFightersSpreadAndIsHalfForOne()
+	public void CameraZoomFollowsTheFarthestFighterAndIsHalfForOne()
 	{
-		Arena(2);
-		Fighter(1).transform.position = new Vector3(9, 0, 0);
+		Arena(3);
+		Fighter(0).transform.position = new Vector3(-15, 0, 0);
 		Host.Frame();
-		Assert.Equal(1, Camera.main.GetComponent<SceneCamera>().zoom, 3);
+		Assert.Equal(10 / 6f, Camera.main.GetComponent<SceneCamera>().zoom, 3);
 		Arena(1);
 		Assert.Equal(0.5f, Camera.main.GetComponent<SceneCamera>().zoom);
 	}
