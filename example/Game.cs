@@ -14,13 +14,14 @@ public static class Game
 		Host.AddScene("Intro", Intro);
 		Host.AddScene("Menu", Menu);
 		Host.AddScene("Arena", Arena);
+		Host.AddScene("Ring", Ring);
 	}
 
-	// Places the object at the position, taken from the parent's pose where there is one.
+	// Places the object at the position, taken from the pose of the parent's root where there is one.
 	static GameObject Place(GameObject placed, Vector3 position, Transform parent)
 	{
 		placed.transform.parent = parent;
-		placed.transform.position = parent == null ? position : parent.position + parent.TransformDirection(position);
+		placed.transform.position = parent == null ? position : parent.root.position + parent.root.TransformDirection(position);
 		return placed;
 	}
 
@@ -51,8 +52,8 @@ public static class Game
 		GameObject manager = Make("Scene Manager", Vector3.zero);
 		manager.tag = "Scene Manager";
 		SceneManager scenes = manager.AddComponent<SceneManager>();
-		scenes.levelList = new[] { "Arena" };
-		scenes.rezzedLevelList = new[] { "Arena" };
+		scenes.levelList = new[] { "Arena", "Ring" };
+		scenes.rezzedLevelList = new[] { "Arena", "Ring" };
 		scenes.startingLives = 2;
 		scenes.guiTextColor = new Color[scenes.maxPlayers];
 		Button<StartGame>("Start", 2);
@@ -72,13 +73,17 @@ public static class Game
 		Button<LaunchBindingWindow>("Key Bindings", -1.5f);
 	}
 
-	public static void Arena()
+	// The Arena's camera follows the fighters; the Ring's holds the pause menu.
+	public static void Arena() { Level().AddComponent<SceneCamera>().offset = new Vector3(0, 4, -8); }
+
+	public static void Ring() { PauseMenu(Level().transform); }
+
+	// A level's camera, frame-rate counter, floor, kill zone and fighters; it hands back the camera.
+	static GameObject Level()
 	{
 		GameObject camera = Make("Main Camera", new Vector3(0, 4, -8));
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
-		camera.AddComponent<SceneCamera>().offset = new Vector3(0, 4, -8);
-		PauseMenu(camera.transform);
 		GameObject fps = Make("FPS", Vector3.zero);
 		fps.AddComponent<GUIText>();
 		fps.AddComponent<AudioSource>();
@@ -86,19 +91,21 @@ public static class Game
 		Box("Floor", new Vector3(0, -0.05f, 0), new Vector3(20, 0.1f, 20));
 		Box("Kill Zone", new Vector3(0, -5, 0), new Vector3(40, 1, 40)).AddComponent<KillZone>().killSound = Host.Clip("kill", 1);
 		for (int i = 0; i < 4; i++) Fighter(i, new Vector3(i * 2 - 3, 0, 0));
+		return camera;
 	}
 
-	// The pause menu sits in front of the camera; its buttons run down from the top.
+	// The pause menu sits in front of the camera; its buttons run down from the top, far enough apart that the
+	// selected one's scale of 1.1 doesn't reach the next.
 	public static MenuController PauseMenu(Transform camera)
 	{
-		GameObject menu = Make("Pause Menu", new Vector3(0, 0, 3), camera);
+		GameObject menu = Make("Pause Menu", new Vector3(0, 0, 5), camera);
 		menu.AddComponent<Renderer>();
 		MenuController controller = menu.AddComponent<MenuController>();
 		controller.layerMask = 1;
 		controller.audioAccept = Host.Clip("accept", 0.2f);
 		controller.audioSelect = Host.Clip("select", 0.1f);
 		controller.actions = new[] { MenuController.Actions.ResumeGame, MenuController.Actions.RestartLevel, MenuController.Actions.ExitToMainMenu, MenuController.Actions.ExitToDesktop };
-		controller.buttons = controller.actions.Select((a, i) => Box(a.ToString(), new Vector3(0, 0.75f - i * 0.5f, 3), new Vector3(2, 0.4f, 0.1f), camera)).ToArray();
+		controller.buttons = controller.actions.Select((a, i) => Box(a.ToString(), new Vector3(0, 1.875f - i * 1.25f, 5), new Vector3(2, 0.4f, 0.1f), camera)).ToArray();
 		return controller;
 	}
 

@@ -9,7 +9,7 @@ public class FighterTests
 {
 	static Player Standing(int players)
 	{
-		Arena(players);
+		Level("Arena", players);
 		for (int i = 0; i < players; i++) Ground(Fighter(i));
 		return Fighter(0);
 	}
@@ -92,7 +92,7 @@ public class FighterTests
 	[Fact]
 	public void OffTheGroundAFighterFallsAndLosesForceAndBackOnTheGroundItStandsAndRecovers()
 	{
-		Arena(1);
+		Level("Arena", 1);
 		Player fighter = Fighter(0);
 		Seconds(0.6f);
 		Assert.Equal(Player.State.Falling, fighter.state);
@@ -193,7 +193,7 @@ public class FighterTests
 	[Fact]
 	public void FallingKeepsAirControlOnTheHipsAlone()
 	{
-		Arena(1);
+		Level("Arena", 1);
 		Player fighter = Fighter(0);
 		Seconds(1.2f);
 		Host.SetAxis("Joy1 Axis 1", 1);
@@ -283,7 +283,7 @@ public class FighterTests
 	[Fact]
 	public void FeetOnSceneryGroundTheFighterAndOtherHitsHurtBySpeedMassAndTags()
 	{
-		Arena(1);
+		Level("Arena", 1);
 		Player fighter = Fighter(0);
 		HealthAndStamina stats = fighter.GetComponent<HealthAndStamina>();
 		Ground(fighter);

@@ -11,7 +11,7 @@ public class LevelTests
 	[Fact]
 	public void TheKillZoneKillsAPlayersBodyAfterItsDelayButNotItsTargetFinder()
 	{
-		Arena(2);
+		Level("Arena", 2);
 		Player body = Fighter(0), finder = Fighter(1);
 		Send(Named("Kill Zone").transform, "OnTriggerStay", body.part["chest"].collider);
 		Send(Named("Kill Zone").transform, "OnTriggerStay", finder.part["targetFinder"].collider);
@@ -26,7 +26,7 @@ public class LevelTests
 	[Fact]
 	public void RespawnReplacesPlayersOneAndTwoWithNewCopiesAtTheirSpawnPointsAtMostOnceASecond()
 	{
-		Arena(3);
+		Level("Arena", 3);
 		Player one = Fighter(1), two = Fighter(2);
 		Respawn zone = Game.Make("Respawn", Vector3.zero).AddComponent<Respawn>();
 		zone.p1 = Game.FighterPrefab(1);
@@ -51,7 +51,7 @@ public class LevelTests
 	[Fact]
 	public void AWarpZoneReloadsTheLevelWhenAPlayerEnters()
 	{
-		Arena(1);
+		Level("Arena", 1);
 		Player player = Fighter(0);
 		GameObject warp = Game.Make("Warp", Vector3.zero);
 		warp.AddComponent<WarpZone>();

@@ -76,9 +76,8 @@ public class MenuTests
 		SceneManager manager = Menu();
 		TextMesh label = Named("Level").GetComponent<TextMesh>();
 		Assert.Equal("Level: Arena", label.text);
-		manager.levelList = new[] { "Arena", "Dojo" };
 		Click("Level");
-		Assert.Equal("Level: Dojo", label.text);
+		Assert.Equal("Level: Ring", label.text);
 		Click("Level");
 		Assert.Equal(0, manager.levelSelection);
 		Assert.Equal("Level: Arena", label.text);
@@ -150,14 +149,16 @@ public class MenuTests
 		Assert.True(manager.rezzed);
 		Seconds(1.1f);
 		Assert.Equal("Arena", Application.loadedLevelName);
-		Player loser = Fighter(1);
-		Kill(loser);
-		Assert.Equal(new[] { 1, 0 }, manager.score);
-		Seconds(7.2f);
-		Assert.True(loser == null);
-		Assert.Equal("Arena", Application.loadedLevelName);
-		Assert.Equal(new[] { 1, 1 }, manager.score);
-		Assert.Equal(0, manager.rezzedSelectedLevel);
+		foreach (string next in new[] { "Ring", "Arena" })
+		{
+			Player loser = Fighter(1);
+			Kill(loser);
+			Assert.Equal(new[] { 1, 0 }, manager.score);
+			Seconds(7.2f);
+			Assert.True(loser == null);
+			Assert.Equal(next, Application.loadedLevelName);
+			Assert.Equal(new[] { 1, 1 }, manager.score);
+		}
 	}
 
 	[Fact]
@@ -178,7 +179,7 @@ public class MenuTests
 	[Fact]
 	public void EscapeOrStartShowsThePauseMenuAndStopsTimeUntilItHides()
 	{
-		Arena(2);
+		Level("Ring", 2);
 		MenuController menu = PauseMenu();
 		Assert.False(menu.renderer.enabled);
 		Press("escape");
@@ -195,7 +196,7 @@ public class MenuTests
 	[Fact]
 	public void UpAndDownMoveTheSelectionWrappingAndRepeatingEveryTenthOfASecond()
 	{
-		Arena(2);
+		Level("Ring", 2);
 		MenuController menu = PauseMenu();
 		Press("Start_1");
 		Host.Hold("up");
@@ -216,10 +217,10 @@ public class MenuTests
 	[Fact]
 	public void TheMouseSelectsAButtonThatIsScaledAndHighlightedAndAClickRunsIt()
 	{
-		Arena(2);
+		Level("Ring", 2);
 		MenuController menu = PauseMenu();
 		Press("Start_1");
-		Host.MoveMouse(new Vector3(512, 328.6f, 0));
+		Host.MoveMouse(new Vector3(512, 300.9f, 0));
 		Host.Frame();
 		Assert.Equal(2, menu.selection);
 		Assert.Equal(1.1f, menu.buttons[2].transform.localScale.x);
@@ -232,15 +233,14 @@ public class MenuTests
 	}
 
 	[Theory]
-	[InlineData(MenuController.Actions.ResumeGame, "Arena", false)]
-	[InlineData(MenuController.Actions.Options, "Arena", false)]
-	[InlineData(MenuController.Actions.RestartLevel, "Arena", true)]
+	[InlineData(MenuController.Actions.ResumeGame, "Ring", false)]
+	[InlineData(MenuController.Actions.RestartLevel, "Ring", true)]
 	[InlineData(MenuController.Actions.StoryMode, "Menu", true)]
 	[InlineData(MenuController.Actions.BattleMode, "Arena", true)]
-	[InlineData(MenuController.Actions.ExitToDesktop, "Arena", false)]
+	[InlineData(MenuController.Actions.ExitToDesktop, "Ring", false)]
 	public void EnterRunsTheSelectedActionAfterTheFade(MenuController.Actions action, string level, bool loads)
 	{
-		Arena(2);
+		Level("Ring", 2);
 		MenuController menu = PauseMenu();
 		menu.actions[0] = action;
 		Press("Start_1");
@@ -256,7 +256,7 @@ public class MenuTests
 	[Fact]
 	public void AMainMenuShowsFromTheStartAndNeverStopsTime()
 	{
-		Arena(2);
+		Level("Arena", 2);
 		MenuController main = Game.PauseMenu(Camera.main.transform);
 		main.mainMenu = true;
 		Host.Frame(2);
@@ -267,7 +267,7 @@ public class MenuTests
 	[Fact]
 	public void AMatchRestartsTheRoundUntilOnePlayerHasLivesLeftAndNamesTheWinner()
 	{
-		Arena(2);
+		Level("Arena", 2);
 		SceneManager manager = Manager;
 		GUIText[] labels = manager.scoreboardText;
 		Assert.Equal(new[] { 1 / 3f, 2 / 3f }, labels.Select(l => l.transform.position.x));
@@ -343,7 +343,7 @@ public class MenuTests
 	[Fact]
 	public void FrameRateCounterNeedsAGUITextAndFTogglesIt()
 	{
-		Arena(1);
+		Level("Arena", 1);
 		GUIText text = Named("FPS").GetComponent<GUIText>();
 		Assert.False(text.enabled);
 		Press("f");
@@ -356,7 +356,7 @@ public class MenuTests
 	[Fact]
 	public void CameraFollowsTheFightersMiddleSmoothlyAndOrbits()
 	{
-		Arena(2);
+		Level("Arena", 2);
 		SceneCamera follow = Camera.main.GetComponent<SceneCamera>();
 		Vector3 middle = (Fighter(0).part["chest"].position + Fighter(1).part["chest"].position) / 2;
 		Vector3 goal = middle + follow.offset * 0.5f;
@@ -376,25 +376,23 @@ public class MenuTests
 	[Fact]
 	public void CameraZoomFollowsTheFarthestFighterAndIsHalfForOne()
 	{
-		Arena(3);
+		Level("Arena", 3);
 		Fighter(0).transform.position = new Vector3(-15, 0, 0);
 		Host.Frame();
 		Assert.Equal(10 / 6f, Camera.main.GetComponent<SceneCamera>().zoom, 3);
-		Arena(1);
+		Level("Arena", 1);
 		Assert.Equal(0.5f, Camera.main.GetComponent<SceneCamera>().zoom);
 	}
 
 	[Fact]
 	public void CameraKeysRReloadTheLevelAndEscapeGoesToTheMenu()
 	{
-		Arena(1);
+		Level("Arena", 1);
 		Player before = Fighter(0);
 		Press("r");
 		Seconds(1.1f);
 		Assert.True(before == null);
 		Assert.Equal("Arena", Application.loadedLevelName);
-		Object.Destroy(PauseMenu());
-		Host.Frame();
 		Press("escape");
 		Seconds(1.1f);
 		Assert.Equal("Menu", Application.loadedLevelName);

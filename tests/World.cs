@@ -26,10 +26,10 @@ static class World
 		return Manager;
 	}
 
-	public static void Arena(int players)
+	public static void Level(string scene, int players)
 	{
 		Menu().totalPlayers = players;
-		Load("Arena");
+		Load(scene);
 	}
 
 	public static Player Fighter(int number) { return GameObject.FindGameObjectsWithTag("Player").Select(o => o.GetComponent<Player>()).First(p => p.player == number); }

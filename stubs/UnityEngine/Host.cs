@@ -49,6 +49,7 @@ namespace UnityEngine
 			Input.axes.Clear();
 			Input.NextFrame();
 			Input.joysticks = new string[0];
+			Input.mousePosition = Vector3.zero;
 			Time.timeScale = 1;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
 			Application.loadedLevel = -1;

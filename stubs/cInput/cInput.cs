@@ -13,14 +13,13 @@ public static class cInput
 	private class Axis
 	{
 		public string negative, positive;
-		public float gravity, sensitivity, value, stamp = -1;
 	}
 
 	public static void SetKey(string action, string input) { inputs[action] = input; }
 
 	public static void SetAxis(string axis, string negativeAction, string positiveAction, float gravity, float sensitivity)
 	{
-		axes[axis] = new Axis { negative = negativeAction, positive = positiveAction, gravity = gravity, sensitivity = sensitivity };
+		axes[axis] = new Axis { negative = negativeAction, positive = positiveAction };
 	}
 
 	// "Joy1 Axis 2-" names a pad axis and its direction; anything else names a key as a KeyCode does.
@@ -54,24 +53,12 @@ public static class cInput
 	public static bool GetButtonUp(string action) { return Key(action, Input.GetKeyUp); }
 	public static bool GetKeyDown(string action) { return GetButtonDown(action); }
 
-	// From a stick, its value; from keys, a value that moves toward the held direction at sensitivity a second
-	// and back to 0 at gravity a second, once a frame.
+	// How far the positive action is held, less the negative one.
 	public static float GetAxis(string axisName)
 	{
 		Axis axis;
 		if (!axes.TryGetValue(axisName, out axis)) return 0;
-		string negative, positive;
-		inputs.TryGetValue(axis.negative, out negative);
-		inputs.TryGetValue(axis.positive, out positive);
-		float target = Strength(axis.positive) - Strength(axis.negative);
-		if ((negative != null && IsAxis(negative)) || (positive != null && IsAxis(positive))) return target;
-		if (axis.stamp != Time.realtimeSinceStartup)
-		{
-			axis.stamp = Time.realtimeSinceStartup;
-			float speed = (target == 0 ? axis.gravity : axis.sensitivity) * Time.deltaTime;
-			axis.value = Mathf.Clamp(axis.value + Mathf.Clamp(target - axis.value, -speed, speed), -1, 1);
-		}
-		return axis.value;
+		return Strength(axis.positive) - Strength(axis.negative);
 	}
 }
 
