@@ -124,9 +124,9 @@ public class FighterTests
 	}
 
 	[Fact]
-	public void AMobChasesTheNearestRivalPunchesInRangeAndTauntsWhenItIsDead()
+	public void AMobChasesTheNearerRivalSkipsAStunnedOnePunchesInRangeAndTauntsWhenItIsDead()
 	{
-		Player rival = Standing(1);
+		Player rival = Standing(2), other = Fighter(1);
 		Player mob = Game.Fighter(4, rival.transform.position + new Vector3(0, 0, -3), true);
 		Host.Frame();
 		Ground(mob);
@@ -134,11 +134,14 @@ public class FighterTests
 		Assert.Same(rival, mob.target);
 		Assert.InRange(mob.agent.transform.position.z - mob.part["chest"].position.z, 1, 2);
 		Assert.InRange(mob.direction.z, 0.9f, 1);
-		mob.transform.position = rival.transform.position + new Vector3(0, 0, -0.8f);
+		Hit(rival.part["chest"], 30);
+		Host.Frame();
+		Assert.Same(other, mob.target);
+		mob.transform.position = other.transform.position + new Vector3(0, 0, -0.8f);
 		Host.Frame(2);
 		Assert.True(mob.targetInRange && (mob.leftPunch || mob.rightPunch));
 		Assert.False(mob.taunt);
-		Kill(rival);
+		Kill(other);
 		Assert.True(mob.taunt);
 	}
 
@@ -389,6 +392,12 @@ public class FighterTests
 		Host.Frame();
 		Assert.Same(other.part["head"].gameObject, targeting.punchTarget);
 		Assert.Same(other.part["head"].gameObject, targeting.grabTarget);
+		GameObject nearer = Body("Arm", other.part["head"].position + new Vector3(-0.05f, 0, 0));
+		nearer.tag = "Body Part";
+		Send(targeting, "OnTriggerEnter", nearer.collider);
+		Host.Frame();
+		Assert.Same(other.part["head"].gameObject, targeting.grabTarget);
+		Send(targeting, "OnTriggerExit", nearer.collider);
 		Send(targeting, "OnTriggerExit", other.part["head"].collider);
 		Send(targeting, "OnTriggerExit", other.part["chest"].collider);
 		GameObject behind = Body("Crate", fighter.part["head"].position + new Vector3(0, 0, -1));
@@ -426,7 +435,7 @@ public class FighterTests
 	}
 
 	[Fact]
-	public void EyesBlinkAtRandomAndStayShutWhileStunned()
+	public void EyesBlinkAtRandomAndStayShutWhileStunnedOrDead()
 	{
 		Player fighter = Standing(1);
 		Transform eyes = fighter.part["head"].FindChild("eyes");
@@ -439,6 +448,8 @@ public class FighterTests
 		Assert.InRange(least, 0.1f, 0.5f);
 		Hit(fighter.part["chest"], 30);
 		Seconds(0.5f);
+		Assert.Equal(0.1f, eyes.localScale.y);
+		Kill(fighter);
 		Assert.Equal(0.1f, eyes.localScale.y);
 	}
 

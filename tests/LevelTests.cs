@@ -64,7 +64,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void ALiftStartsTwoSecondsAfterAChestEntersTravelsTenSecondsAndPushesTheDoors()
+	public void ALiftStartsTwoSecondsAfterAChestButNotAHeadEntersTravelsTenSecondsEachWayAndPushesTheDoors()
 	{
 		Host.Reset();
 		Lift lift = Body("Lift", Vector3.zero).AddComponent<Lift>();
@@ -75,7 +75,10 @@ public class LevelTests
 		lift.upperDoorRight = Body("Upper Right", Vector3.zero);
 		Host.Frame();
 		Send(lift, "OnTriggerEnter", Body("head", Vector3.zero).collider);
-		Send(lift, "OnTriggerEnter", Body("chest", Vector3.zero).collider);
+		Seconds(2.5f);
+		Assert.Equal(0, lift.transform.position.y);
+		Collider chest = Body("chest", Vector3.zero).collider;
+		Send(lift, "OnTriggerEnter", chest);
 		Seconds(1.9f);
 		Assert.Equal(0, lift.transform.position.y);
 		Seconds(5.1f);
@@ -85,6 +88,10 @@ public class LevelTests
 		Vector3 door = lift.upperDoorLeft.rigidbody.velocity;
 		Host.Frame();
 		Assert.Equal(new Vector3(100, 0, 0), lift.upperDoorLeft.rigidbody.velocity - door);
+		Send(lift, "OnTriggerExit", chest);
+		Send(lift, "OnTriggerEnter", chest);
+		Seconds(12.1f);
+		Assert.Equal(0, lift.transform.position.y);
 	}
 
 	[Fact]

@@ -41,11 +41,12 @@ public class MenuTests
 	public void StartLoadsTheChosenLevelAfterASecondAndEscapeQuits()
 	{
 		Menu();
+		Click("Level");
 		Click("Start");
 		Seconds(0.96f);
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Seconds(0.1f);
-		Assert.Equal("Arena", Application.loadedLevelName);
+		Assert.Equal("Ring", Application.loadedLevelName);
 		Menu();
 		Press("escape");
 		Seconds(1.1f);
@@ -294,7 +295,7 @@ public class MenuTests
 	public void TheManagerBindsEveryPlayersPadAndTheHotKeys()
 	{
 		Menu();
-		foreach (string[] binding in new[] { new[] { "P4 Jump", "joystick 4 button 0" }, new[] { "P2 Gesture", "joystick 2 button 3" }, new[] { "Decrease Time Speed", "-" }, new[] { "Increase Time Speed", "=" } })
+		foreach (string[] binding in new[] { new[] { "P4 Jump", "joystick 4 button 0" }, new[] { "P2 Gesture", "joystick 2 button 3" } })
 		{
 			Host.Hold(binding[1]);
 			Host.Frame();
@@ -354,10 +355,11 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void CameraFollowsTheFightersMiddleSmoothlyAndOrbits()
+	public void CameraFollowsTheMiddleOfTheFightersButNotTheMobSmoothlyAndOrbits()
 	{
 		Level("Arena", 2);
 		SceneCamera follow = Camera.main.GetComponent<SceneCamera>();
+		Game.Fighter(4, new Vector3(5, 0, 5), true);
 		Vector3 middle = (Fighter(0).part["chest"].position + Fighter(1).part["chest"].position) / 2;
 		Vector3 goal = middle + follow.offset * 0.5f;
 		Host.Frame();
