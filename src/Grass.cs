@@ -4,12 +4,12 @@ public class Grass : MonoBehaviour
 {
     void Start()
     {
-        rigidbody.centerOfMass = transform.up;
+        rigidbody.centerOfMass = Vector3.up;
     }
 
     void FixedUpdate()
 	{
-        // Pushes along the horizontal part of gravity, which Wind rewrites every frame, scaled by
+        // Pushes along the horizontal part of gravity, which Wind rewrites at random, scaled by
         // mass and a random 5 to 10 so each blade sways unevenly.
         rigidbody.AddForce(new Vector3(Physics.gravity.x, 0.0f, Physics.gravity.z) * (rigidbody.mass * Random.Range(5.0f, 10.0f)));
 	}

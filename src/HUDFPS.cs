@@ -48,7 +48,7 @@ public class HUDFPS : MonoBehaviour
 		{
 			timeleft -= Time.deltaTime;
 			// Adds this frame's rate scaled by timeScale, so a paused game reads 0.
-			accum += Time.timeScale / Time.deltaTime;
+			accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
 			++frames;
 			// Interval ended - update GUI text and start new interval
 			if (timeleft <= 0.0)
@@ -58,7 +58,7 @@ public class HUDFPS : MonoBehaviour
 				guiText.text = "" + fps;
 
 				// Set the colour appropriately for the data received
-				if (fps > 10 && fps < 30)
+				if (fps >= 10 && fps < 30)
 				{
 					guiText.material.color = new Color (1, 1, 0, 0.25f);
 					// The beep is skipped while a sound is still playing, so beeps don't stack.

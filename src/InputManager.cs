@@ -75,9 +75,10 @@ public class InputManager : MonoBehaviour
 	
 	private void Update()
 	{
-		// The joystick list is read again each frame, so it must not grow past the size of the
-		// arrays built in Start.
-		for(int i = 0; i < Input.GetJoystickNames().Length; i++){
+		// Only the pads counted in Start have entries; a pad plugged in later is not mapped, and a
+		// pad left unmapped in Start (another name, or macOS) has no button names.
+		for(int i = 0; i < buttonA.Length; i++){
+			if(buttonA[i] == null){ continue; }
 			if(Input.GetKeyDown(buttonA[i])){ print("A on Pad " + (i+1)); }
 			if(Input.GetKeyDown(buttonB[i])){ print("B on Pad " + (i+1)); }
 			if(Input.GetKeyDown(buttonX[i])){ print("X on Pad " + (i+1)); }

@@ -215,16 +215,16 @@ public class Movement : MonoBehaviour {
 		
 	// body part methods
 	void AlignToVector(Transform part, Vector3 axis, Vector3 direction, float applyedForce) {
-		part.rigidbody.AddForceAtPosition(-axis, direction.normalized * player.applyedForce, ForceMode.Acceleration);
-		part.rigidbody.AddForceAtPosition(axis, -direction.normalized * player.applyedForce, ForceMode.Acceleration);
+		part.rigidbody.AddForceAtPosition(-axis, direction.normalized * applyedForce, ForceMode.Acceleration);
+		part.rigidbody.AddForceAtPosition(axis, -direction.normalized * applyedForce, ForceMode.Acceleration);
 	}
 	/// <summary>
-	/// Pulls partA along direction and partB the opposite way to stretch the pair; the applyedForce
-	/// argument is ignored here too.
+	/// Pulls partA along direction and partB the opposite way to stretch the pair, with the given
+	/// applyedForce.
 	/// </summary>
 	void Straighten(Transform partA, Transform partB, Vector3 direction, float applyedForce) {
-		partA.rigidbody.AddForce(direction * player.applyedForce, ForceMode.Acceleration);
-		partB.rigidbody.AddForce(-direction * player.applyedForce, ForceMode.Acceleration);
+		partA.rigidbody.AddForce(direction * applyedForce, ForceMode.Acceleration);
+		partB.rigidbody.AddForce(-direction * applyedForce, ForceMode.Acceleration);
 	}
 	// limb sequences
 	void MoveLeg(Transform chest, Transform thigh, Transform leg, int position) {
@@ -254,7 +254,7 @@ public class Movement : MonoBehaviour {
 				leg.rigidbody.AddForceAtPosition(Vector3.down*player.applyedForce/10, -leg.up, ForceMode.Acceleration);
 				
 				// push body up
-				chest.rigidbody.AddForce(-Vector3.up*player.applyedForce/5, ForceMode.Acceleration);
+				chest.rigidbody.AddForce(Vector3.up*player.applyedForce/5, ForceMode.Acceleration);
 				break;
 			case 5:	
 				// push forwards

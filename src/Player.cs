@@ -384,7 +384,9 @@ public class Player : MonoBehaviour {
 		} else if (mob && target != null) {
 			if (target.state == State.Dead) {
 				taunt = true;
-			} 
+			} else {
+				taunt = false;
+			}
 		} else {
 			taunt = false;
 		}

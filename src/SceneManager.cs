@@ -38,6 +38,7 @@ public class SceneManager : MonoBehaviour
 		// stays in charge.
 		if (go.Length > 1) {
 			Destroy (gameObject);
+			return;
 		}
 
 		string thisScene = Application.loadedLevelName;

@@ -47,14 +47,18 @@ public class SkinnedMeshCombiner : MonoBehaviour {
                 combineBones.Add(bone);
             }
 			//get the textures
+            // A part without a texture gets a blank one, so there is still one rectangle per mesh.
             if(meshRenderer.material.mainTexture != null)
                textures.Add(meshRenderer.renderer.material.mainTexture as Texture2D);
+            else
+               textures.Add(new Texture2D(1, 1));
             CombineInstance combineInstance = new CombineInstance();
             combineInstance.mesh = meshRenderer.sharedMesh;
 			// Vertex counts are stored per renderer but indexed as submeshes, so this assumes each
 			// mesh has a single submesh.
 			vertices_length_per_object[i] = combineInstance.mesh.vertexCount;// to make UV of each object to match new texture
-            combineInstance.transform = meshRenderer.transform.localToWorldMatrix;
+            // Vertices are moved into this object's local space, the space of the bind poses below.
+            combineInstance.transform = transform.worldToLocalMatrix * meshRenderer.transform.localToWorldMatrix;
             combineInstances.Add(combineInstance);
             // The child is destroyed after its data is copied; Destroy takes effect at the end of
             // the frame, so its mesh stays usable here.
@@ -65,8 +69,8 @@ public class SkinnedMeshCombiner : MonoBehaviour {
         
         for (int i = 0; i < combineBones.Count; i++) {
             // Each bind pose is the bone's world-to-local matrix times this object's
-            // world-to-local matrix, in the same order as the merged bones.
-            bindPoses.Add(combineBones[i].worldToLocalMatrix * transform.worldToLocalMatrix);
+            // local-to-world matrix, in the same order as the merged bones.
+            bindPoses.Add(combineBones[i].worldToLocalMatrix * transform.localToWorldMatrix);
         }
         
         //Create new renderer and combine the meshes

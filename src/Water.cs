@@ -8,6 +8,8 @@ public class Water : MonoBehaviour
 
     void FixedUpdate()
     {
+        // A body destroyed inside gets no exit event, so it leaves the list here.
+        targetsInArea.RemoveAll(obj => obj == null);
         foreach (GameObject obj in targetsInArea)
         {
             // An impulse every physics step, so the push grows with the fixed step rate.

@@ -16,10 +16,10 @@ public class Wind : MonoBehaviour
             {
                 timer = triggerDelay;
             }
+            // Physics.gravity is global, so this wind moves every body in the scene; the -10 keeps a
+            // downward pull.
+            Physics.gravity = windDirection * Random.Range(min, max) + new Vector3(0.0f, -10.0f, 0.0f);
         }
-        // Physics.gravity is global, so this wind moves every body in the scene; the -10 keeps a
-        // downward pull.
-        Physics.gravity = windDirection * Random.Range(min, max) + new Vector3(0.0f, -10.0f, 0.0f);
     }
 
     void OnTriggerStay(Collider collider)

@@ -143,6 +143,9 @@ public class FighterTests
 		Assert.False(mob.taunt);
 		Kill(other);
 		Assert.True(mob.taunt);
+		Seconds(3);
+		Assert.Same(rival, mob.target);
+		Assert.False(mob.taunt);
 	}
 
 	[Fact]
@@ -457,25 +460,31 @@ public class FighterTests
 	public void ChildMeshesBecomeOneMeshWithAllBonesAndEachPartsUvsInItsOwnRectangle()
 	{
 		Host.Reset();
-		GameObject body = Game.Make("Body", Vector3.zero);
-		for (int i = 0; i < 2; i++)
+		GameObject body = Game.Make("Body", new Vector3(0, 0, 3));
+		for (int i = 0; i < 3; i++)
 		{
 			SkinnedMeshRenderer skin = Game.Make("part" + i, new Vector3(i, 0, 0), body.transform).AddComponent<SkinnedMeshRenderer>();
 			Vector2[] uv = { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1) };
 			skin.sharedMesh = new Mesh { vertices = new Vector3[3], uv = uv, boneWeights = new BoneWeight[3] };
 			skin.bones = new[] { skin.transform };
-			skin.material.mainTexture = new Texture2D(64, 64);
+			if (i < 2) skin.material.mainTexture = new Texture2D(64, 64);
 		}
 		body.AddComponent<SkinnedMeshCombiner>();
 		Host.Frame(2);
 		SkinnedMeshRenderer combined = body.GetComponent<SkinnedMeshRenderer>();
 		Mesh mesh = combined.sharedMesh;
-		Assert.Equal(new[] { 0f, 0, 0, 1, 1, 1 }, mesh.vertices.Select(v => v.x));
-		Assert.Equal(new[] { 0, 0, 0, 1, 1, 1 }, mesh.boneWeights.Select(w => w.boneIndex0));
-		Assert.Equal(2, combined.bones.Length);
-		Assert.Equal(2, mesh.bindposes.Length);
-		Assert.Equal(new[] { 0f, 0.5f, 0.5f, 0.5f, 1, 1 }, mesh.uv.Select(u => u.x));
-		Assert.Equal(128, combined.sharedMaterial.mainTexture.width);
+		Assert.Equal(new[] { 0f, 0, 0, 1, 1, 1, 2, 2, 2 }, mesh.vertices.Select(v => v.x));
+		Assert.Equal(new[] { 0, 0, 0, 1, 1, 1, 2, 2, 2 }, mesh.boneWeights.Select(w => w.boneIndex0));
+		Assert.Equal(3, combined.bones.Length);
+		Assert.Equal(3, mesh.bindposes.Length);
+		// Skinned, each vertex stands where its part stood.
+		for (int j = 0; j < 9; j++)
+		{
+			int bone = mesh.boneWeights[j].boneIndex0;
+			Assert.Equal(new Vector3(j / 3, 0, 3), (combined.bones[bone].localToWorldMatrix * mesh.bindposes[bone]).MultiplyPoint(mesh.vertices[j]));
+		}
+		Assert.Equal(new[] { 0f, 64, 64, 64, 128, 128, 128, 129, 129 }, mesh.uv.Select(u => (float)System.Math.Round(u.x * 129, 3)));
+		Assert.Equal(129, combined.sharedMaterial.mainTexture.width);
 		Assert.Null(body.transform.Find("part0"));
 	}
 

@@ -205,10 +205,14 @@ public class LevelTests
 		GameObject swimmer = Body("Swimmer", Vector3.zero);
 		Send(water, "OnTriggerEnter", swimmer.collider);
 		Send(water, "OnTriggerEnter", Game.Make("Reed", Vector3.zero).AddComponent<Collider>());
+		GameObject drowned = Body("Drowned", Vector3.zero);
+		Send(water, "OnTriggerEnter", drowned.collider);
+		GameObject.Destroy(drowned);
 		Host.Frame(3);
 		Send(water, "OnTriggerExit", swimmer.collider);
 		Host.Frame(3);
 		Assert.Equal(new Vector3(0, 3, 0), swimmer.rigidbody.velocity);
+		Assert.Empty(water.targetsInArea);
 	}
 
 	[Fact]
@@ -399,6 +403,9 @@ public class LevelTests
 		Assert.Null(pads.buttonA[1]);
 		Host.Hold("joystick 1 button 0");
 		Assert.Contains("A on Pad 1", Output(() => Host.Frame()));
+		Host.SetJoystickNames("Controller (XBOX 360 For Windows)", "Other Pad", "Controller (XBOX 360 For Windows)");
+		Host.Hold("joystick 1 button 7");
+		Assert.Contains("Start on Pad 1", Output(() => Host.Frame()));
 	}
 
 	[Fact]

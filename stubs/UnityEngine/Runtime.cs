@@ -36,11 +36,18 @@ namespace UnityEngine
 
 		private static string Name(KeyCode key) { return key.ToString().ToLower(); }
 
-		public static bool GetKey(string name) { return held.Contains(name); }
+		// As in Unity, a key with no name is unknown.
+		private static string Known(string name)
+		{
+			if (string.IsNullOrEmpty(name)) throw new ArgumentException("Input Key named: " + name + " is unknown");
+			return name;
+		}
+
+		public static bool GetKey(string name) { return held.Contains(Known(name)); }
 		public static bool GetKey(KeyCode key) { return GetKey(Name(key)); }
-		public static bool GetKeyDown(string name) { return down.Contains(name); }
+		public static bool GetKeyDown(string name) { return down.Contains(Known(name)); }
 		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
-		public static bool GetKeyUp(string name) { return up.Contains(name); }
+		public static bool GetKeyUp(string name) { return up.Contains(Known(name)); }
 		public static bool GetButton(string buttonName) { return GetKey(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return GetKeyDown(buttonName); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse " + button); }
