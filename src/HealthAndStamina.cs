@@ -91,8 +91,6 @@ public class HealthAndStamina : MonoBehaviour
 	
 	public void TakeDamage(Collision collision, float damage, bool weakSpot)
 	{
-		bool isPos = true;
-		
 		if (weakSpot == true)
 		{
 			damage *= 2;
@@ -103,11 +101,10 @@ public class HealthAndStamina : MonoBehaviour
 		if (health <= 0)
 		{
 			health = 0;
-			bool die = canDie;
 
 			// Fighters that cannot die are stunned for the full maxStunTime at zero health
 			// instead.
-			if (die == false)
+			if (canDie == false)
 			{
 				stunTimer = maxStunTime;
 				
@@ -123,7 +120,7 @@ public class HealthAndStamina : MonoBehaviour
 				}
 			}
 			
-			else if (die == isPos)
+			else
 			{
 				if (deathSound.Length > 0 && player.state != Player.State.Dead)
 				{
@@ -138,9 +135,9 @@ public class HealthAndStamina : MonoBehaviour
 				if (runOnce == false)
 				{
 					runOnce = true;
-					GameObject theGameSceneManager = GameObject.FindWithTag("Scene Manager");
-					SceneManager sceneController = theGameSceneManager.GetComponent<SceneManager>();
-					sceneController.score[player.player] -= 1;
+					GameObject obj = GameObject.FindWithTag("Scene Manager");
+					SceneManager sceneManager = obj.GetComponent<SceneManager>();
+					sceneManager.score[player.player] -= 1;
 				}
 			}
 		}
@@ -149,11 +146,9 @@ public class HealthAndStamina : MonoBehaviour
 		{
 			if (damage > stunThreshold)
 			{
-				float newStunTimer = stunTimer;
-				newStunTimer += damage/10;
 				// Each hit over the threshold adds damage/10 seconds of stun, capped at
 				// maxStunTime; 30 damage adds 3 s.
-				stunTimer = Mathf.Clamp(newStunTimer, 0, maxStunTime);
+				stunTimer = Mathf.Clamp(stunTimer + damage/10, 0, maxStunTime);
 				
 				if (player.state != Player.State.Stunned)
 				{
