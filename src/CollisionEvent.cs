@@ -161,9 +161,9 @@ public class CollisionEvent : MonoBehaviour
 	{
 		float bodyMass = 0; 
 		float damage = 0;
-		// Impact speed, not mass, decides whether a hit counts; harmful tags multiply it by 10, so
-		// 2 m/s counts as 20 and passes the 15 threshold.
-		float damageMass = collision.relativeVelocity.magnitude;
+		// Impact speed decides whether a hit counts; harmful tags multiply it by 10, so 2 m/s
+		// counts as 20 and passes the 15 threshold.
+		float impactSpeed = collision.relativeVelocity.magnitude;
 		
 		if (collision.rigidbody)
 		{
@@ -175,7 +175,7 @@ public class CollisionEvent : MonoBehaviour
 			if (collision.rigidbody.tag == "Body Part (Harmful)" || collision.rigidbody.tag == "Prop (Harmful)")
 			{
 				damage *= 10;
-				damageMass *= 10;
+				impactSpeed *= 10;
 			}
 		}
 		else
@@ -186,7 +186,7 @@ public class CollisionEvent : MonoBehaviour
 			damage = Vector3.Dot(collision.contacts[0].normal, collision.relativeVelocity)*bodyMass/100;
 		}
 		
-		if (damageMass > 15)
+		if (impactSpeed > 15)
 		{
 			if (transform.tag == "Body Part (Weak Point)")
 			{
@@ -246,20 +246,20 @@ public class CollisionEvent : MonoBehaviour
 		// breaks.
 		if (transform.root != collision.transform.root && gameObject.GetComponent<HingeJoint>() == null)
 		{
-			HingeJoint prop = gameObject.AddComponent<HingeJoint>();
-			prop.useLimits = true;
+			HingeJoint hinge = gameObject.AddComponent<HingeJoint>();
+			hinge.useLimits = true;
 			
 			// Binds hand to prop with a physical joint.
 			if (collision.rigidbody)
 			{
-				prop.connectedBody = collision.rigidbody;
-				prop.breakForce = 150;
+				hinge.connectedBody = collision.rigidbody;
+				hinge.breakForce = 150;
 			}
 			else
 			{
 				// With no rigidbody the hinge attaches to the world, pinning the hand in place.
-				prop.connectedBody = null;
-				prop.breakForce = 150;
+				hinge.connectedBody = null;
+				hinge.breakForce = 150;
 			}
 		}
 	}
