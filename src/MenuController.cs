@@ -117,7 +117,7 @@ public class MenuController : MonoBehaviour
 			}
 			
 			// Hovering over a button overrides the keyboard or pad selection before it is drawn.
-			Transform test = MouseCheck();
+			Transform hovered = MouseCheck();
 			
 			// The select sound plays once per change, whether it came from keys, pad or mouse.
 			if (selection != lastSelection)
@@ -145,7 +145,7 @@ public class MenuController : MonoBehaviour
 			}
 
             // A mouse click only counts when it lands on the button that is currently selected.
-            if (Input.GetKey("enter") || Input.GetKey("return") || Input.GetButton("A_1") || Input.GetButton("A_2") || Input.GetButton("A_3") || Input.GetButton("A_4")|| (Input.GetMouseButtonDown(0) && test == buttons[selection].transform))
+            if (Input.GetKey("enter") || Input.GetKey("return") || Input.GetButton("A_1") || Input.GetButton("A_2") || Input.GetButton("A_3") || Input.GetButton("A_4")|| (Input.GetMouseButtonDown(0) && hovered == buttons[selection].transform))
 			{
 				audio.PlayOneShot(audioAccept, 0.5f);
 				
