@@ -19,8 +19,8 @@ public class SceneCamera : MonoBehaviour
 	private GameObject cameraTarget;
 	
 	public bool rotateCam;
-	private Vector3 velocity1 = Vector3.zero;
-	private Vector3 velocity2 = Vector3.zero;
+	private Vector3 lookAtVelocity = Vector3.zero;
+	private Vector3 cameraVelocity = Vector3.zero;
 	
 	private void Start()
 	{
@@ -70,14 +70,14 @@ public class SceneCamera : MonoBehaviour
 			}
 			// If every player is a mob, the camera holds still.
 			if(p > 0){
-				targetPosition /= (float)p;
+				targetPosition /= p;
 				GetPlayerDistance();
 			
 				// Zoom scales the offset, so the camera pulls back as players spread out.
 				targetCameraPosition = targetPosition + (currentOffset * zoom);
 			
-				lookAtPosition = Vector3.SmoothDamp(lastLookAtPosition, targetPosition, ref velocity1, smoothTime);
-				cameraPosition = Vector3.SmoothDamp(transform.position, targetCameraPosition, ref velocity2, smoothTime);
+				lookAtPosition = Vector3.SmoothDamp(lastLookAtPosition, targetPosition, ref lookAtVelocity, smoothTime);
+				cameraPosition = Vector3.SmoothDamp(transform.position, targetCameraPosition, ref cameraVelocity, smoothTime);
 				
 				if(!rotateCam){
 					transform.position = cameraPosition;
