@@ -250,12 +250,9 @@ public class SceneManager : MonoBehaviour
 
 			Vector3 position = new Vector3 (0, 1, 0);
 
-			float playersFloat = totalPlayers;
 			// Spreads the labels evenly across the screen: with 3 players, x is 0.25, 0.5 and
 			// 0.75.
-			float currentXPosition = 1.0f / (playersFloat + 1.0f) * ((float)i + 1.0f);
-
-			position.x = currentXPosition;
+			position.x = 1.0f / (totalPlayers + 1.0f) * (i + 1.0f);
 
 			scoreboardText [i].transform.position = position;
 			scoreboardText[i].font = guiFont;
