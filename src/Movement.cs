@@ -79,8 +79,6 @@ public class Movement : MonoBehaviour {
 		
 		// neutral standing position
 		if (player.duck) {
-			Vector3 forward = player.part["chest"].TransformDirection(Vector3.forward);
-			forward.y = 0.0f;
 			player.part["chest"].rigidbody.AddRelativeTorque(-Vector3.left*200, ForceMode.Acceleration);
 			player.part["hips"].rigidbody.AddRelativeTorque(Vector3.left*200, ForceMode.Acceleration);
 		} else {
@@ -125,8 +123,6 @@ public class Movement : MonoBehaviour {
 		
 		// ducking body posture
 		if (player.duck) {
-			Vector3 forward = player.part["chest"].TransformDirection(Vector3.forward);
-			forward.y = 0.0f;
 			player.part["chest"].rigidbody.AddRelativeTorque(-Vector3.left*200, ForceMode.Acceleration);
 			player.part["hips"].rigidbody.AddRelativeTorque(Vector3.left*200, ForceMode.Acceleration);
 			
