@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class Player : MonoBehaviour {
 	
 	// player variables
-	public int player; // player count
+	public int player; // player number, from 0
 	public string gangName = "None"; // current gang
 	public Color actorColor = Color.gray; // actor color
 	public float force = 80; // default force level
@@ -350,10 +350,8 @@ public class Player : MonoBehaviour {
 				// Camera forward flattened to the ground and turned a quarter turn gives camera
 				// right, so input is relative to the view.
 				Vector3 right = new Vector3(forward.z, 0, -forward.x);
-				float v = 0;
-				float h = 0;
-				v = cInput.GetAxis("P"+(player+1)+" Vertical"); 
-				h = cInput.GetAxis("P"+(player+1)+" Horizontal"); 
+				float v = cInput.GetAxis("P"+(player+1)+" Vertical"); 
+				float h = cInput.GetAxis("P"+(player+1)+" Horizontal"); 
 				direction = h * right + v * forward;	
 				// Diagonal input is clamped to length 1 so it is no faster than straight input.
 				if (direction.sqrMagnitude > 1) {
@@ -427,8 +425,7 @@ public class Player : MonoBehaviour {
 	// agent managment
 	void FindClosestTarget () {
 		// find every agent in the scene
-		GameObject[] agents;
-		agents = GameObject.FindGameObjectsWithTag ("Player");
+		GameObject[] agents = GameObject.FindGameObjectsWithTag ("Player");
 		float closestDistance = Mathf.Infinity;
 		
 		for (int currentAgent = 0; currentAgent < agents.Length; currentAgent++){
