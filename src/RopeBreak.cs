@@ -20,8 +20,8 @@ public class RopeBreak : MonoBehaviour
 			// Removing the joint breaks the rope at this link.
 			if(health < 0)
 			{										
-				ConfigurableJoint hinge = GetComponent<ConfigurableJoint>();
-				Destroy(hinge);
+				ConfigurableJoint joint = GetComponent<ConfigurableJoint>();
+				Destroy(joint);
 			}
 		}		
 	}
